@@ -126,23 +126,24 @@ namespace torneTec.CmnEcuConfigBaseServices
 
             public void Intercept(IInvocation invocation)
             {
-                string name = invocation.Method.Name.Substring(4);
-                if (invocation.Method.Name.StartsWith("set_"))
+                string method = invocation.Method.Name;
+                if (invocation.Method.DeclaringType.IsAssignableFrom(invocation.Proxy.GetType().BaseType) || !(method.StartsWith("get_") || method.StartsWith("set_")))
                 {
-                    this.values[name] = invocation.Arguments[0];
+                    // a member of the base class (Module or ModuleContainer) keeps its own body
+                    invocation.Proceed();
                 }
-                else if (invocation.Method.Name.StartsWith("get_"))
+                else if (method.StartsWith("set_"))
                 {
-                    if (!this.values.TryGetValue(name, out object value))
-                    {
-                        this.values[name] = value = NewValue(invocation.Method.ReturnType, name);
-                    }
-
-                    invocation.ReturnValue = value;
+                    this.values[method.Substring(4)] = invocation.Arguments[0];
                 }
                 else
                 {
-                    invocation.Proceed();
+                    if (!this.values.TryGetValue(method.Substring(4), out object value))
+                    {
+                        this.values[method.Substring(4)] = value = NewValue(invocation.Method.ReturnType, method.Substring(4));
+                    }
+
+                    invocation.ReturnValue = value;
                 }
             }
 

@@ -33,13 +33,12 @@ namespace torneTec.SystemDesk.Plugins.BasicSw.Autosar.Nvm
             if (!initialized)
             {
                 initialized = true;
-                string codeBase = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().CodeBase);
+                // CodeBase is a file URI, so it is parsed before its folder is taken, and the
+                // folder's local path is passed on instead of the raw URI text.
+                string codeBase = System.IO.Path.GetDirectoryName(new System.Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath);
                 if (!string.IsNullOrEmpty(codeBase))
                 {
-                    // CodeBase is a file URI, so it is parsed and AbsolutePath is passed on
-                    // instead of the raw URI text.
-                    var uri = new System.Uri(codeBase);
-                    MessageForwarder.AddResourcePath(uri.AbsolutePath);
+                    MessageForwarder.AddResourcePath(codeBase);
                 }
             }
         }

@@ -26,7 +26,7 @@ namespace torneTec.SystemDesk.Plugins.BasicSw.Autosar.Nvm
         /// </summary>
         public static INvM GenerateConfig(IModuleConfiguration nvmConfiguration, PluginMessageMode pluginMessageMode)
         {
-            MessageWrapper.Init(pluginMessageMode == PluginMessageMode.Test);
+            MessageWrapper.Init(pluginMessageMode == PluginMessageMode.None);
 
             if (nvmConfiguration == null)
             {
@@ -252,13 +252,13 @@ namespace torneTec.SystemDesk.Plugins.BasicSw.Autosar.Nvm
                 blockDescriptor.NvmBlockUseCrc = true;
                 blockDescriptor.NvmBlockWriteProt = true;                                                       // constant
                 SetNvmBlockCalcRamBlockCrc(blockDescriptor, blockNeed);
-                SetNvmInitBlockCallback(blockDescriptor, blockNeed);
                 blockDescriptor.NvmNvBlockLength = blockNeed.BlockSize;
                 SetNvmBlockNum(blockDescriptor, blockNeed);
                 // The identifier is assigned here, before the RAM, ROM and callback names are
                 // built, because those names use it. Reordering these steps would put a stale
                 // number into the names.
                 blockDescriptor.NvmNvramBlockIdentifier = ++blockIdentifierCounter;
+                SetNvmInitBlockCallback(blockDescriptor, blockNeed);
                 if (blockNeed.MirrorBlock != null)
                 {
                     blockDescriptor.NvmRamBlockDataAddress = "Nvm_RamBlock_" + blockDescriptor.NvmNvramBlockIdentifier;
@@ -449,9 +449,9 @@ namespace torneTec.SystemDesk.Plugins.BasicSw.Autosar.Nvm
         private static void SetNvmSelectBlockForReadall(INvmBlockDescriptor block, ISwcNvBlockNeedValue blockNeed)
         {
             if (blockNeed == null) return;
-            // A block is selected for ReadAll only when it has no RAM address and is not a dataset
+            // A block is selected for ReadAll only when it has a RAM address and is not a dataset
             // block.
-            if (((string.IsNullOrEmpty(block.NvmRamBlockDataAddress)) && (block.NvmBlockManagementType != EnumNvmBlockManagementType.NVM_BLOCK_DATASET)) == true)
+            if (((!string.IsNullOrEmpty(block.NvmRamBlockDataAddress)) && (block.NvmBlockManagementType != EnumNvmBlockManagementType.NVM_BLOCK_DATASET)) == true)
             {
                 block.NvmSelectBlockForReadall = true;
             }

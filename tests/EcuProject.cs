@@ -1,0 +1,77 @@
+namespace BasicSw.Tests
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Linq;
+    using torneTec.CmnEcuConfigBaseServices;
+    using torneTec.SystemDesk.Components.AutomationFacade;
+    using torneTec.SystemDesk.Core;
+    using torneTec.SystemDesk.Plugins.BasicSw.Autosar.Nvm;
+
+    /// <summary>A small ECU project on the host's stand-in, as the host holds it when it calls the plug-in.</summary>
+    internal sealed class EcuProject
+    {
+        private static readonly Dictionary<string, string[]> Operations = new Dictionary<string, string[]>
+        {
+            { "NvMService", new[] { "GetErrorStatus", "ReadBlock", "WriteBlock" } },
+            { "NvMAdministration", new[] { "SetBlockProtection" } },
+            { "NvMNotifyJobFinished", new[] { "JobFinished" } },
+            { "NvMNotifyInitBlock", new[] { "InitBlock" } },
+        };
+
+        public EcuProject()
+        {
+            this.System = new ArSystem("System", new Application("Project", AppDomain.CurrentDomain.BaseDirectory));
+            var ecu = this.System.HardwareTopology.EcuInstances.Add(new EcuInstanceValue("Ecu"));
+            this.EcuConfiguration = ecu.EcuConfigurations.Add(new EcuConfiguration("EcuConfiguration"));
+            this.NvmConfiguration = this.EcuConfiguration.ModuleConfigurations.Add(new ModuleConfiguration("NvM", "/torneTec_Sim/NvM"));
+        }
+
+        public ArSystem System { get; }
+
+        public EcuConfiguration EcuConfiguration { get; }
+
+        public ModuleConfiguration NvmConfiguration { get; }
+
+        public static List<RawMessage> Log => MessageLog.Messages;
+
+        public InternalBehaviorValue AddSwc(string name)
+        {
+            var swc = this.EcuConfiguration.EcuSWComposition.AtomicSoftwareComponents.Add(new AtomicSoftwareComponentValue(name));
+            return swc.InternalBehaviors.Add(new InternalBehaviorValue(name + "_InternalBehavior"));
+        }
+
+        /// <summary>Adds a need with a port for each interface kind: NvMNotify* ones are its callback ports, the others its service ports.</summary>
+        public SwcNvBlockNeedValue AddNeed(InternalBehaviorValue behavior, string name, int dataSets, params string[] interfaceKinds)
+        {
+            var swc = behavior.Ancestor<AtomicSoftwareComponentValue>();
+            var need = behavior.ServiceNeeds.Add(new SwcNvBlockNeedValue(name) { NumberDataSets = dataSets, BlockSize = 8, WritingPriority = NvBlockNeedsWritingPriority.High });
+            foreach (string kind in interfaceKinds)
+            {
+                var port = swc.Ports.Add(new PortValue(name + kind, new ClientServerInterfaceValue(kind + "_" + name, Operations[kind])));
+                var assignment = new PortAssignmentValue(kind, port.Interface);
+                if (kind.StartsWith("NvMNotify"))
+                {
+                    need.CallBackPorts.Add(assignment);
+                }
+                else
+                {
+                    need.ServiceCallPorts.Add(assignment);
+                }
+            }
+
+            return need;
+        }
+
+        /// <summary>Runs Generate NvM Configuration on a cleared message log.</summary>
+        public INvM GenerateConfig(PluginMessageMode mode = PluginMessageMode.Test)
+        {
+            Log.Clear();
+            return NvmConfig.GenerateConfig(this.NvmConfiguration, mode);
+        }
+
+        public static INvmBlockDescriptor Block(INvM module, long id) => module.NvmBlockDescriptor.Single(block => block.NvmNvramBlockIdentifier == id);
+
+        public static IEnumerable<string> Logged<T>() where T : RawMessage => Log.OfType<T>().Select(message => string.Join(",", message.Parameters));
+    }
+}

@@ -70,6 +70,20 @@ namespace BasicSw.Tests
             return NvmConfig.GenerateConfig(this.NvmConfiguration, mode);
         }
 
+        /// <summary>Runs Generate NvM Configuration, applies the module to its configuration as the host does, then runs Generate NvM Component.</summary>
+        public INvM GenerateComponent(double? period, string templateFileName = "Templates.NvM.arxml", Action<INvM> beforeComponent = null)
+        {
+            var module = this.GenerateConfig();
+            this.NvmConfiguration.Apply(module);
+            module.NvmCommon.NvMMainFunctionPeriod = period;
+            beforeComponent?.Invoke(module);
+            Log.Clear();
+            var parameters = templateFileName == null ? new Dictionary<string, string>() : new Dictionary<string, string> { { "TemplateFileName", templateFileName } };
+            return NvmGenerator.GenerateNvmComponent(module, this.NvmConfiguration, TemplateImporter.ImportTemplate, PluginMessageMode.Test, parameters);
+        }
+
+        public IEnumerable<string> Connections() => this.EcuConfiguration.EcuSWComposition.Connections.Elements.Select(c => c.BswPort.Name + "-" + c.ApplicationPort.Name);
+
         public static INvmBlockDescriptor Block(INvM module, long id) => module.NvmBlockDescriptor.Single(block => block.NvmNvramBlockIdentifier == id);
 
         public static IEnumerable<string> Logged<T>() where T : RawMessage => Log.OfType<T>().Select(message => string.Join(",", message.Parameters));

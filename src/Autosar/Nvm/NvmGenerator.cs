@@ -176,8 +176,9 @@ namespace torneTec.SystemDesk.Plugins.BasicSw.Autosar.Nvm
                 return;
             }
 
-            // The delegate receives the configuration and parameters, not the resolved path, so it
-            // must read the template name from parameters itself.
+            // The delegate reads the template name from parameters, so the resolved name is handed
+            // on there.
+            parameters["TemplateFileName"] = templateFileName;
             importTemplateDelegate(nvmModuleConfiguration, parameters, pluginMessageMode);
 
             // The imported component is found by name, ignoring case; if it is absent the run ends
@@ -235,9 +236,8 @@ namespace torneTec.SystemDesk.Plugins.BasicSw.Autosar.Nvm
                     if (blockNeed == null || blockNeed.ServiceNeed == null)
                     {
                         MessageWrapper.Submit(new ServiceNeedDeletedWarningMessage(block.GetName()));
-                        // Return, not continue: the first block without a need stops connecting
-                        // every later block.
-                        return;
+                        // The warning does not stop the run: the next block is connected.
+                        continue;
                     }
 
                     // Port names join a prefix with the block identifier, e.g. block 5 gives PS5,

@@ -11,14 +11,6 @@ namespace BasicSw.Tests
     /// <summary>A small ECU project on the host's stand-in, as the host holds it when it calls the plug-in.</summary>
     internal sealed class EcuProject
     {
-        private static readonly Dictionary<string, string[]> Operations = new Dictionary<string, string[]>
-        {
-            { "NvMService", new[] { "GetErrorStatus", "ReadBlock", "WriteBlock" } },
-            { "NvMAdministration", new[] { "SetBlockProtection" } },
-            { "NvMNotifyJobFinished", new[] { "JobFinished" } },
-            { "NvMNotifyInitBlock", new[] { "InitBlock" } },
-        };
-
         public EcuProject()
         {
             this.System = new ArSystem("System", new Application("Project", AppDomain.CurrentDomain.BaseDirectory));
@@ -35,33 +27,11 @@ namespace BasicSw.Tests
 
         public static List<RawMessage> Log => MessageLog.Messages;
 
-        public InternalBehaviorValue AddSwc(string name)
-        {
-            var swc = this.EcuConfiguration.EcuSWComposition.AtomicSoftwareComponents.Add(new AtomicSoftwareComponentValue(name));
-            return swc.InternalBehaviors.Add(new InternalBehaviorValue(name + "_InternalBehavior"));
-        }
+        public InternalBehaviorValue AddSwc(string name) => Example.Program.AddSwc(this.EcuConfiguration, name);
 
-        /// <summary>Adds a need with a port for each interface kind: NvMNotify* ones are its callback ports, the others its service ports.</summary>
-        public SwcNvBlockNeedValue AddNeed(InternalBehaviorValue behavior, string name, int dataSets, params string[] interfaceKinds)
-        {
-            var swc = behavior.Ancestor<AtomicSoftwareComponentValue>();
-            var need = behavior.ServiceNeeds.Add(new SwcNvBlockNeedValue(name) { NumberDataSets = dataSets, BlockSize = 8, WritingPriority = NvBlockNeedsWritingPriority.High });
-            foreach (string kind in interfaceKinds)
-            {
-                var port = swc.Ports.Add(new PortValue(name + kind, new ClientServerInterfaceValue(kind + "_" + name, Operations[kind])));
-                var assignment = new PortAssignmentValue(kind, port.Interface);
-                if (kind.StartsWith("NvMNotify"))
-                {
-                    need.CallBackPorts.Add(assignment);
-                }
-                else
-                {
-                    need.ServiceCallPorts.Add(assignment);
-                }
-            }
-
-            return need;
-        }
+        /// <summary>Adds a need of 16 bytes with a port for each interface kind, as the example does.</summary>
+        public SwcNvBlockNeedValue AddNeed(InternalBehaviorValue behavior, string name, int dataSets, params string[] interfaceKinds) =>
+            Example.Program.AddNeed(behavior, name, dataSets, interfaceKinds);
 
         /// <summary>Runs Generate NvM Configuration on a cleared message log.</summary>
         public INvM GenerateConfig(PluginMessageMode mode = PluginMessageMode.Test)

@@ -37,7 +37,7 @@ namespace BasicSw.Tests
             Assert.Equal(new long[] { 0, 1, 2, 3, 4 }, module.NvmBlockDescriptor.Select(b => b.NvmNvramBlockIdentifier));
 
             var counter = Block(module, 2);
-            Assert.Equal((1L, EnumNvmBlockManagementType.NVM_BLOCK_NATIVE, 1L, 8L, true, true), (counter.NvmBlockJobPriority, counter.NvmBlockManagementType, counter.NvmNvBlockNum, counter.NvmNvBlockLength, counter.NvmCalcRamBlockCrc, counter.NvmResistantToChangedSw));
+            Assert.Equal((1L, EnumNvmBlockManagementType.NVM_BLOCK_NATIVE, 1L, 16L, true, true), (counter.NvmBlockJobPriority, counter.NvmBlockManagementType, counter.NvmNvBlockNum, counter.NvmNvBlockLength, counter.NvmCalcRamBlockCrc, counter.NvmResistantToChangedSw));
             Assert.Equal(("NvM_InitBlockCallbackFunction2", "NvM_SingleBlockCallbackFunction2", "Nvm_RamBlock_2", null, 0L, true), (counter.NvmInitBlockCallback, counter.NvmSingleBlockCallback, counter.NvmRamBlockDataAddress, counter.NvmRomBlockDataAddress, counter.NvmRomBlockNum, counter.NvmSelectBlockForReadall));
             var calibration = Block(module, 3);
             Assert.Equal((2L, EnumNvmBlockManagementType.NVM_BLOCK_DATASET, 4L, false), (calibration.NvmBlockJobPriority, calibration.NvmBlockManagementType, calibration.NvmNvBlockNum, calibration.NvmCalcRamBlockCrc));

@@ -37,7 +37,7 @@ namespace BasicSw.Tests
             var task = project.EcuConfiguration.Tasks.Elements.Single();
             Assert.Equal(("NvM_MainFunctionTask", 0.01, "NvM_MainFunction"), (task.Name, task.SampleTime, task.Runnables.Single().Name));
             Assert.Equal(
-                new[] { "PS2-CounterNvMService", "PAdmin2-CounterNvMAdministration", "PN2-CounterNvMNotifyJobFinished", "PS3-CalibrationNvMService", "PAdmin3-CalibrationNvMAdministration", "PS4-LogNvMService", "PN4-LogNvMNotifyJobFinished" },
+                new[] { "PS2-Counter_NvMService", "PAdmin2-Counter_NvMAdministration", "PN2-Counter_NvMNotifyJobFinished", "PS3-Calibration_NvMService", "PAdmin3-Calibration_NvMAdministration", "PS4-Log_NvMService", "PN4-Log_NvMNotifyJobFinished" },
                 project.Connections());
             Assert.Equal(new[] { "callback,Calibration,Calibration,SwcA", "admin,Log,Log,SwcB" }, Logged<NoServiceNeedPortsWarningMessage>());
         }
@@ -80,7 +80,7 @@ namespace BasicSw.Tests
             project.GenerateComponent(0.01, beforeComponent: module => behavior.ServiceNeeds.Remove(behavior.ServiceNeeds.Item("Counter")));
 
             Assert.Equal(new[] { "Counter" }, Logged<ServiceNeedDeletedWarningMessage>());
-            Assert.Equal(new[] { "PS3-CalibrationNvMService", "PAdmin3-CalibrationNvMAdministration", "PS4-LogNvMService", "PN4-LogNvMNotifyJobFinished" }, project.Connections());
+            Assert.Equal(new[] { "PS3-Calibration_NvMService", "PAdmin3-Calibration_NvMAdministration", "PS4-Log_NvMService", "PN4-Log_NvMNotifyJobFinished" }, project.Connections());
         }
 
         [Fact]

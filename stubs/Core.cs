@@ -83,7 +83,7 @@ namespace torneTec.SystemDesk.Core
                 Console.WriteLine(result);
             }
 
-            return new MessageHelper.DisplayedMessageAdapter(this, result);
+            return new MessageHelper.DisplayedMessageAdapter(result);
         }
 
         public override string ToString()
@@ -122,16 +122,10 @@ namespace torneTec.SystemDesk.Libraries.EcuConfigurationServices.WrapperEntityIm
 
     public static class MessageHelper
     {
-        /// <summary>A message as it was shown, with the user's answer.</summary>
+        /// <summary>The answer given to a shown message.</summary>
         public class DisplayedMessageAdapter
         {
-            public DisplayedMessageAdapter(RawMessage message, DialogResultCode dialogResult)
-            {
-                this.Message = message;
-                this.DialogResult = dialogResult;
-            }
-
-            public RawMessage Message { get; }
+            public DisplayedMessageAdapter(DialogResultCode dialogResult) => this.DialogResult = dialogResult;
 
             public DialogResultCode DialogResult { get; }
         }

@@ -145,6 +145,35 @@ namespace BasicSw.Tests
         }
 
         [Fact]
+        public void MessageResourcesAreRegisteredFromAPluginFolderWithSpacesAndEscapedCharacters()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "NvM plug-in #1 %41");
+            Directory.CreateDirectory(folder);
+            foreach (string file in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.dll"))
+            {
+                File.Copy(file, Path.Combine(folder, Path.GetFileName(file)), true);
+            }
+
+            var domain = AppDomain.CreateDomain("Plug-in folder", null, new AppDomainSetup { ApplicationBase = folder });
+            try
+            {
+                domain.DoCallBack(GenerateWithoutConfiguration);
+                Assert.Equal(folder, domain.GetData("ResourcePath"));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+                Directory.Delete(folder, true);
+            }
+        }
+
+        private static void GenerateWithoutConfiguration()
+        {
+            NvmConfig.GenerateConfig(null, PluginMessageMode.Test);
+            AppDomain.CurrentDomain.SetData("ResourcePath", torneTec.SystemDesk.Core.MessageForwarder.ResourcePaths.Single());
+        }
+
+        [Fact]
         public void NoConfigurationIsReported()
         {
             Log.Clear();

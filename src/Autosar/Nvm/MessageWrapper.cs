@@ -33,9 +33,9 @@ namespace torneTec.SystemDesk.Plugins.BasicSw.Autosar.Nvm
             if (!initialized)
             {
                 initialized = true;
-                // CodeBase is a file URI, so it is parsed before its folder is taken, and the
-                // folder's local path is passed on instead of the raw URI text.
-                string codeBase = System.IO.Path.GetDirectoryName(new System.Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath);
+                // The escaped code base is a file URI, so it is parsed before its folder is taken,
+                // and the folder's local path is passed on instead of the raw URI text.
+                string codeBase = System.IO.Path.GetDirectoryName(new System.Uri(Assembly.GetExecutingAssembly().EscapedCodeBase).LocalPath);
                 if (!string.IsNullOrEmpty(codeBase))
                 {
                     MessageForwarder.AddResourcePath(codeBase);

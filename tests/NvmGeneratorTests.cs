@@ -43,6 +43,20 @@ namespace BasicSw.Tests
         }
 
         [Fact]
+        public void AConfigurationOutsideAHardwareTopologyIsStillConnected()
+        {
+            var project = ProjectWithThreeNeeds();
+            var ecu = (EcuInstanceValue)((EcuConfigurations)project.EcuConfiguration.Parent).Parent;
+            project.System.HardwareTopology.EcuInstances.Remove(ecu);
+            new EcuInstanceValues(project.System.Parent).Add(ecu);
+
+            project.GenerateComponent(0.01);
+
+            Assert.Equal(0, project.System.Synchronizations);
+            Assert.Equal(7, project.Connections().Count());
+        }
+
+        [Fact]
         public void MissingInputsAreReported()
         {
             var project = ProjectWithThreeNeeds();

@@ -194,7 +194,10 @@ namespace torneTec.SystemDesk.Plugins.BasicSw.Autosar.Nvm
             ((Module)nvmModule).ImplementationRef = AutomationHelper.GetQualifiedName(implementationValue);
 
             // Synchronize System with Library
-            arSystem.SynchronizeWithLibrary();
+            if (arSystem != null)
+            {
+                arSystem.SynchronizeWithLibrary();
+            }
 
             //// Handle Main Function Mapping
             var mainFunctionPeriodParameter = AutomationHelper.GetParameterValue(nvmModuleConfiguration, "NvmCommon", "NvMMainFunctionPeriod");

@@ -265,10 +265,9 @@ namespace torneTec.SystemDesk.Plugins.BasicSw.Autosar.Nvm
         /// <returns>True if the operation is an asynchronous single block request.</returns>
         internal static bool ExistAsynSingleBlockRequest(PairAtomicSwcServiceNeed block, string operationName)
         {
-            // The check is reversed containment: it tests whether a listed request name contains
-            // operationName, so a partial name such as "Block" or "Write" also returns true. An
-            // empty operationName matches every entry. The block argument is not used.
-            return AsyncSingleBlockRequests.Any(asynRequest => asynRequest.Contains(operationName));
+            // The listed requests are NvM_ symbols; only a whole name matches, with or without the
+            // prefix, so a partial or empty name does not. The block argument is not used.
+            return AsyncSingleBlockRequests.Any(asynRequest => asynRequest == operationName || asynRequest == "NvM_" + operationName);
         }
 
         /// <summary>
@@ -470,8 +469,8 @@ namespace torneTec.SystemDesk.Plugins.BasicSw.Autosar.Nvm
         {
             get
             {
-                string codeBase = typeof(NvmHelper).Assembly.CodeBase;
-                codeBase = codeBase.Remove(0, "file:///".Length);
+                string codeBase = typeof(NvmHelper).Assembly.EscapedCodeBase;
+                codeBase = new Uri(codeBase).LocalPath;
                 // The result is the folder holding the plugin assembly, for example "C:\x".
                 codeBase = Path.GetDirectoryName(codeBase);
                 return codeBase;

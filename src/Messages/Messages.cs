@@ -213,10 +213,10 @@ namespace torneTec.SystemDesk.Plugins.BasicSw.Messages
         public class MissingBswPluginTemplateFilenameErrorMessage : RawMessage
         {
             /// <summary>
-            /// The configuration is dereferenced for its name and for the link, so nvmConfiguration
-            /// must not be null.
+            /// The module is dereferenced for its name and for the link, so nvmModule must not be
+            /// null.
             /// </summary>
-            public MissingBswPluginTemplateFilenameErrorMessage(INvM nvmConfiguration)
+            public MissingBswPluginTemplateFilenameErrorMessage(INvM nvmModule)
                 : base(Severity.SevError)
             {
                 base.ModuleName = "NvmConfig";
@@ -225,9 +225,9 @@ namespace torneTec.SystemDesk.Plugins.BasicSw.Messages
                 base.MessageCode = 1042;
 
                 base.DialogFormat = torneTec.SystemDesk.Core.DialogFormat.DfrMessageBox;
-                // The name is paired with a link generated from the configuration, so the message
-                // can point back to that NvM configuration.
-                base.AddParameter(nvmConfiguration.GetName(), MessageLinkHelper.GenerateMessageLink(nvmConfiguration));
+                // The name is paired with a link generated from the module, so the message can point
+                // back to that NvM module.
+                base.AddParameter(nvmModule.GetName(), MessageLinkHelper.GenerateMessageLink(nvmModule));
             }
         }
 

@@ -35,10 +35,10 @@ namespace torneTec.SystemDesk.Plugins.BasicSw.Autosar.Nvm
                 initialized = true;
                 // The escaped code base is a file URI, so it is parsed before its folder is taken,
                 // and the folder's local path is passed on instead of the raw URI text.
-                string codeBase = System.IO.Path.GetDirectoryName(new System.Uri(Assembly.GetExecutingAssembly().EscapedCodeBase).LocalPath);
-                if (!string.IsNullOrEmpty(codeBase))
+                string pluginDir = System.IO.Path.GetDirectoryName(new System.Uri(Assembly.GetExecutingAssembly().EscapedCodeBase).LocalPath);
+                if (!string.IsNullOrEmpty(pluginDir))
                 {
-                    MessageForwarder.AddResourcePath(codeBase);
+                    MessageForwarder.AddResourcePath(pluginDir);
                 }
             }
         }

@@ -143,10 +143,10 @@ namespace torneTec.SystemDesk.Plugins.BasicSw.Autosar.Nvm
             // search the data type in each library folder
             foreach (ILibraryFolder folder in projectLibrary.Folders.Elements)
             {
-                IDataType nvmPortInterface = FindDataType(folder, name);
-                if (nvmPortInterface != null)
+                IDataType dataType = FindDataType(folder, name);
+                if (dataType != null)
                 {
-                    return nvmPortInterface;
+                    return dataType;
                 }
             }
 
@@ -435,13 +435,13 @@ namespace torneTec.SystemDesk.Plugins.BasicSw.Autosar.Nvm
             }
 
             // first check own data types
-            foreach (IDataType portInterface in libraryFolder.DataTypes.Elements)
+            foreach (IDataType dataType in libraryFolder.DataTypes.Elements)
             {
                 // Same order as the SWC search: own types first, then depth-first through child
                 // folders. The comparison ignores case.
-                if (portInterface.Name.ToLower().Equals(name.ToLower()))
+                if (dataType.Name.ToLower().Equals(name.ToLower()))
                 {
-                    return portInterface;
+                    return dataType;
                 }
             }
 

@@ -451,7 +451,7 @@ namespace torneTec.SystemDesk.Plugins.BasicSw.Autosar.Nvm
             if (blockNeed == null) return;
             // A block is selected for ReadAll only when it has a RAM address and is not a dataset
             // block.
-            if (((!string.IsNullOrEmpty(block.NvmRamBlockDataAddress)) && (block.NvmBlockManagementType != EnumNvmBlockManagementType.NVM_BLOCK_DATASET)) == true)
+            if (!string.IsNullOrEmpty(block.NvmRamBlockDataAddress) && block.NvmBlockManagementType != EnumNvmBlockManagementType.NVM_BLOCK_DATASET)
             {
                 block.NvmSelectBlockForReadall = true;
             }
@@ -495,7 +495,7 @@ namespace torneTec.SystemDesk.Plugins.BasicSw.Autosar.Nvm
             foreach (INvmBlockDescriptor singleBlock in nvmModule.NvmBlockDescriptor)
             {
                 // if there is an SingleBlockCallback, poll mode = false
-                if (string.IsNullOrEmpty(singleBlock.NvmSingleBlockCallback) == false)
+                if (!string.IsNullOrEmpty(singleBlock.NvmSingleBlockCallback))
                 {
                     nvmModule.NvmCommon.NvmPollingMode = false;
                 }

@@ -4,7 +4,6 @@ using System.Linq;
 using torneTec.CmnEcuConfigBaseServices;
 using torneTec.SystemDesk.Components.AutomationFacade;
 using torneTec.SystemDesk.Libraries.BSWPluginBase.Automation;
-using torneTec.SystemDesk.Plugins.BasicSw.Autosar.Nvm;
 using torneTec.SystemDesk.Plugins.BasicSw.Messages;
 
 namespace torneTec.SystemDesk.Plugins.BasicSw.Autosar.Nvm
@@ -331,8 +330,6 @@ namespace torneTec.SystemDesk.Plugins.BasicSw.Autosar.Nvm
         {
             // Matches by substring of the enum name, lowercased; e.g. NvMService matches any
             // interface whose name contains "nvmservice". The first match in element order wins.
-            IPortValue foundPort;
-
             switch (direction)
             {
                 case EnumNvInterfaceDirection.Provided:
@@ -343,8 +340,7 @@ namespace torneTec.SystemDesk.Plugins.BasicSw.Autosar.Nvm
                         {
                             // The port is taken as the parent of the referenced interface, not the
                             // assignment itself.
-                            foundPort = (IPortValue)clientServerIf.Parent;
-                            return foundPort;
+                            return (IPortValue)clientServerIf.Parent;
                         }
                     }
 
@@ -356,8 +352,7 @@ namespace torneTec.SystemDesk.Plugins.BasicSw.Autosar.Nvm
                         var clientServerIf = portAssignmentValue.ReferencedInterface as IClientServerInterfaceValue;
                         if (clientServerIf != null && clientServerIf.Name.ToLower().Contains(nvmInterfaceType.ToString().ToLower()))
                         {
-                            foundPort = (IPortValue)clientServerIf.Parent;
-                            return foundPort;
+                            return (IPortValue)clientServerIf.Parent;
                         }
                     }
 

@@ -469,11 +469,8 @@ namespace torneTec.SystemDesk.Plugins.BasicSw.Autosar.Nvm
         {
             get
             {
-                string codeBase = typeof(NvmHelper).Assembly.EscapedCodeBase;
-                codeBase = new Uri(codeBase).LocalPath;
                 // The result is the folder holding the plugin assembly, for example "C:\x".
-                codeBase = Path.GetDirectoryName(codeBase);
-                return codeBase;
+                return Path.GetDirectoryName(new Uri(typeof(NvmHelper).Assembly.EscapedCodeBase).LocalPath);
             }
         }
     }
